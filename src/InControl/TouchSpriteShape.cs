@@ -1,0 +1,11 @@
+namespace InControl
+{
+	/// <summary>
+	/// Shape of a touch control sprite.
+	/// </summary>
+	public enum TouchSpriteShape
+	{
+		Oval,
+		Rectangle
+	}
+}
