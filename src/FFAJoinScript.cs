@@ -33,7 +33,7 @@ public class FFAJoinScript : MonoBehaviour {
         for (int i = 0; i < 6; i++) {
 
             playerOrbs[i].GetComponent<PlayerOrb>().enabled = true;
-            playerOrbs[i].GetComponent<ZenredorTrailRenderer>().enabled = true;
+            playerOrbs[i].GetComponent<JoesTrailRenderer>().enabled = true;
 
         }
     }
@@ -44,7 +44,7 @@ public class FFAJoinScript : MonoBehaviour {
         for (int i = 0; i < 6; i++) {
 
             playerOrbs[i].GetComponent<PlayerOrb>().enabled = false;
-            playerOrbs[i].GetComponent<ZenredorTrailRenderer>().enabled = false;
+            playerOrbs[i].GetComponent<JoesTrailRenderer>().enabled = false;
 
         }
     }

@@ -4,7 +4,13 @@ using InControl;
 /// <summary>
 /// Static, so these settings outlive scene loads and carry menu choices into the match.
 /// </summary>
-public static class MatchSettings {
+public static partial class MatchSettings {
+
+	/**
+	<summary> The game modes that PlayerScript tells apart: 1 is Hold the Tome, 3 is Fig of Power.</summary>
+	**/
+	public const int GAMEMODE_ARTIFACTS = 1;
+	public const int GAMEMODE_BESTOF = 3;
 
 	/**
 	<summary> Number of players in the game.</summary>

@@ -1,0 +1,95 @@
+using InControl;
+using UnityEngine;
+using Xunit;
+
+// The engine's world is static, so the tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public class ScoreRulesTests {
+	private static MainScript mainScript;
+	private static tk2dTextMesh label;
+
+	/// <summary>Loads a match camera with one score label for player 1 (index 0).</summary>
+	private static void LoadMatch(bool teams, int mode) {
+		MatchSettings.players = new InputDevice[6];
+		MatchSettings.isTeams = teams;
+		MatchSettings.teams = new int[] { 0, 0, 1, 1, 0, 1 };
+		MatchSettings.gameMode = mode;
+		if (Engine.LevelIndex("Score Rules") < 0) {
+			Engine.AddLevel("Score Rules", () => {
+				GameObject camera = new GameObject("Main Camera");
+				camera.tag = "MainCamera";
+				camera.AddComponent<Camera>();
+				mainScript = camera.AddComponent<MainScript>();
+				GameObject score = new GameObject("Score");
+				label = score.AddComponent<tk2dTextMesh>();
+				score.AddComponent<ScoreScript>().playerNum = 0;
+			});
+		}
+		Engine.LoadLevel(Engine.LevelIndex("Score Rules"));
+		Engine.Step(0.02f);
+	}
+
+	private static void Kill(int killer, int victim) {
+		Camera.main.SendMessage("registerPlayerDeath", new DeathPackage(killer, victim, "m"));
+	}
+
+	[Fact]
+	public void AKillCountsForTheKillerAndTheVictimAndShowsOnTheLabel() {
+		LoadMatch(false, 0);
+		Assert.Equal("0", label.text);
+
+		Kill(1, 2);
+		Kill(1, 3);
+
+		Assert.Equal(new[] { 2, 0, 0 }, mainScript.playerKills[0..3]);
+		Assert.Equal(new[] { 0, 1, 1 }, mainScript.playerDeaths[0..3]);
+		Assert.Equal("2", label.text);
+	}
+
+	[Fact]
+	public void ATeamScoresOnlyForKillsAcrossTeams() {
+		LoadMatch(true, 0);
+
+		Kill(1, 2);
+		Kill(1, 3);
+		Kill(3, 1);
+
+		Assert.Equal(2, mainScript.playerKills[0]);
+		Assert.Equal(new[] { 1, 1 }, mainScript.teamKills);
+	}
+
+	[Fact]
+	public void AStreakGrowsWithKillsAndEndsWithDeath() {
+		LoadMatch(false, 0);
+
+		Kill(1, 2);
+		Kill(1, 3);
+		Kill(2, 1);
+		Kill(1, 3);
+
+		Assert.Equal(new[] { 1, 1, 0 }, mainScript.currentStreaks[0..3]);
+		Assert.Equal(new[] { 2, 1, 0 }, mainScript.greatestStreaks[0..3]);
+	}
+
+	[Fact]
+	public void StreaksAreLeftToTheHolderInTheTomeModes() {
+		LoadMatch(false, 1);
+
+		Kill(1, 2);
+
+		Assert.Equal(0, mainScript.currentStreaks[0]);
+		Assert.Equal(1, mainScript.playerKills[0]);
+	}
+
+	[Fact]
+	public void SurvivorLabelsCountTheLivesLeft() {
+		MatchSettings.pointLimit = 3;
+		LoadMatch(false, 2);
+		Assert.Equal("3", label.text);
+
+		Kill(2, 1);
+
+		Assert.Equal("2", label.text);
+	}
+}
