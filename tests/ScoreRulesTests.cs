@@ -9,25 +9,21 @@ public class ScoreRulesTests {
 	private static MainScript mainScript;
 	private static tk2dTextMesh label;
 
-	/// <summary>Loads a match camera with one score label for player 1 (index 0).</summary>
+	/// <summary>Opens the match scene as the map menu leaves it, with no pads joined, and finds
+	/// player 1's score label.</summary>
 	private static void LoadMatch(bool teams, int mode) {
+		Play.FirstLaunch();
 		MatchSettings.players = new InputDevice[6];
+		MatchSettings.numOfPlayers = 2;
 		MatchSettings.isTeams = teams;
 		MatchSettings.teams = new int[] { 0, 0, 1, 1, 0, 1 };
 		MatchSettings.gameMode = mode;
-		if (Engine.LevelIndex("Score Rules") < 0) {
-			Engine.AddLevel("Score Rules", () => {
-				GameObject camera = new GameObject("Main Camera");
-				camera.tag = "MainCamera";
-				camera.AddComponent<Camera>();
-				mainScript = camera.AddComponent<MainScript>();
-				GameObject score = new GameObject("Score");
-				label = score.AddComponent<tk2dTextMesh>();
-				score.AddComponent<ScoreScript>().playerNum = 0;
-			});
-		}
-		Engine.LoadLevel(Engine.LevelIndex("Score Rules"));
-		Engine.Step(0.02f);
+		MatchSettings.mapNumber = new int[] { 0, 0 };
+		Engine.LoadLevel(Engine.LevelIndex("MainScene"));
+		Host.Frames(2);
+		mainScript = Camera.main.GetComponent<MainScript>();
+		ScoreScript score = System.Array.Find(Object.FindObjectsOfType<ScoreScript>(), s => s.playerNum == 0);
+		label = score == null ? null : score.GetComponent<tk2dTextMesh>();
 	}
 
 	private static void Kill(int killer, int victim) {

@@ -24,8 +24,11 @@ namespace UnityEngine {
 		/// <summary>Runs first in every frame; the input library reads its devices here.</summary>
 		public static event Action InputPhase;
 
-		/// <summary>Every AudioSource.Play since the host last cleared the list.</summary>
-		public static readonly List<AudioSource> played = new List<AudioSource>();
+		internal static readonly List<AudioSource> played = new List<AudioSource>();
+
+		/// <summary>Each clip played, with its volume at the end of its frame, since the host last
+		/// cleared the list.</summary>
+		public static readonly List<string> heard = new List<string>();
 
 		public static void AddLevel(string name, Action build) {
 			levelNames.Add(name);
@@ -35,18 +38,19 @@ namespace UnityEngine {
 		public static int LevelIndex(string name) { return levelNames.IndexOf(name); }
 		public static string LevelName(int index) { return levelNames[index]; }
 
-		/// <summary>Builds a prefab for Resources.Load: it is kept outside the world and never wakes.</summary>
-		public static void AddPrefab(string path, Func<GameObject> build) {
+		/// <summary>Builds a prefab for Resources.Load: it is kept outside the world and never wakes.
+		/// It is loadable while it is built, for scripts that load their prefab when first used.</summary>
+		public static void AddPrefab(string path, Action<GameObject> build) {
 			built.Clear();
 			building++;
-			GameObject prefab = build();
+			GameObject prefab = new GameObject(path.Substring(path.LastIndexOf('/') + 1));
+			resources[path] = prefab;
+			build(prefab);
 			building--;
 			foreach (GameObject go in built) {
-				go.asset = true;
 				objects.Remove(go);
 			}
 			built.Clear();
-			resources[path] = prefab;
 		}
 
 		public static void AddLayer(string name) { LayerMask.names.Add(name); }
@@ -116,6 +120,10 @@ namespace UnityEngine {
 			StartPending();
 			CallAll("Update");
 			CallAll("LateUpdate");
+			foreach (AudioSource source in played) {
+				heard.Add(source.clip.name + " volume " + source.volume.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture));
+			}
+			played.Clear();
 			DestroyDoomed();
 			if (pendingLevel >= 0) {
 				LoadLevel(pendingLevel);

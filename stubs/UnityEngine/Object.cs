@@ -99,7 +99,6 @@ namespace UnityEngine {
 		internal readonly List<Component> components = new List<Component>();
 		internal bool active = true;
 		internal bool keep;
-		internal bool asset;
 		private readonly Transform ownTransform;
 
 		public GameObject() : this("New Game Object") { }
@@ -121,7 +120,8 @@ namespace UnityEngine {
 		}
 
 		public void SetActive(bool value) {
-			if (active == value) {
+			if (active == value || Engine.building > 0) {
+				active = value;
 				return;
 			}
 			List<GameObject> before = new List<GameObject>();
