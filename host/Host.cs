@@ -9,7 +9,8 @@ using UnityEngine;
 
 public static class Host {
 	public const float FRAME_TIME = 0.02f;
-	private static readonly InputDevice[] pads = new InputDevice[7];
+	/// <summary>Pad 0 is the keyboard and mouse, pads 1 to 6 the game pads.</summary>
+	public static readonly InputDevice[] pads = new InputDevice[7];
 	private static readonly Dictionary<string, InputControlType> controls = new Dictionary<string, InputControlType> {
 		{ "A", InputControlType.Action1 }, { "B", InputControlType.Action2 }, { "Start", InputControlType.Start },
 		{ "LT", InputControlType.LeftTrigger }, { "RT", InputControlType.RightTrigger },

@@ -97,7 +97,7 @@ public static class Prefabs {
 			go.tag = "Projectile";
 			go.AddComponent<ProjectileScript>();
 			go.AddComponent<Rigidbody2D>().drag = 0.5f;
-			Circle(go, 0.4f, false);
+			Circle(go, 1, false);
 			Sprite(go, "projectile");
 			Timer(go, 0.5f);
 			go.AddComponent<JoesTrailRenderer>().enabled = false;
@@ -178,7 +178,7 @@ public static class Prefabs {
 	private static void AddPlayer(GameObject go) {
 		PlayerScript player = go.AddComponent<PlayerScript>();
 		go.AddComponent<Rigidbody2D>();
-		Circle(go, 1, false);
+		Circle(go, 0.6f, false);
 		Animated(go);
 		go.AddComponent<JoesTrailRenderer>().enabled = false;
 		player.raisinTimer = Timer(go, 5, "onRaisinFinish");
@@ -188,7 +188,9 @@ public static class Prefabs {
 		player.ammoBar.AddComponent<AmmoBarScript>();
 		Sprite(player.ammoBar, "ammo bar", true);
 		Timer(player.ammoBar, 1);
-		Make("Ammo", player.ammoBar).AddComponent<tk2dClippedSprite>().color = Color.clear;
+		tk2dClippedSprite ammo = Make("Ammo", player.ammoBar).AddComponent<tk2dClippedSprite>();
+		ammo.SetSprite("ammo");
+		ammo.color = Color.clear;
 
 		player.tomeIcon = Make("Tome Icon", go, 0, 6);
 		Animated(player.tomeIcon);

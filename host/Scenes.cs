@@ -168,16 +168,18 @@ public static class Scenes {
 	}
 
 	private static void MainScene() {
-		MainCamera().AddComponent<MainScript>();
-		Make("UI").AddComponent<UIScript>();
+		MainScript match = MainCamera().AddComponent<MainScript>();
+		match.ui = Make("UI");
+		match.ui.AddComponent<UIScript>();
 		GameObject timer = Make("Main Timer");
 		timer.tag = "Main Timer";
 		timer.AddComponent<ORTimer>();
-		GameObject countdown = Make("Countdown", null, 0, 5);
-		countdown.AddComponent<CountdownScript>();
-		Animated(countdown);
+		match.countdown = Make("Countdown", null, 0, 5);
+		match.countdown.AddComponent<CountdownScript>();
+		Animated(match.countdown);
 
 		GameObject pause = Make("Pause Menu");
+		match.pauseMenu = pause;
 		PauseMenuManager pauseMenu = pause.AddComponent<PauseMenuManager>();
 		pauseMenu.buttons = Buttons(pause, "settingsSlider/4", "settingsSlider/4", "settingsSlider/3", "controls", "mainMenu");
 		pauseMenu.selector = Make("Selector", pause);

@@ -1,10 +1,21 @@
 using UnityEngine;
+using InControl;
 
 /// <summary>
-/// The match controller on the MainScene camera. It keeps the score state, indexed by player number
-/// minus one and, for teams, by MatchSettings.teams (0 mages, 1 rogues).
+/// The match controller on the MainScene camera: it brings the players in, counts down, starts the
+/// clock and the power-ups, brings dead players back and pauses. It keeps the score state, indexed
+/// by player number minus one and, for teams, by MatchSettings.teams (0 mages, 1 rogues).
 /// </summary>
 public class MainScript : MonoBehaviour {
+	private const int COUNTDOWN_LENGTH = 4; //3, 2, 1, go
+	private const float RESPAWN_DELAY = 2f;
+	private const float POWER_UP_DELAY = 5f;
+
+	//editor public
+	public GameObject countdown;
+	public GameObject ui;
+	public GameObject pauseMenu;
+
 	//possession of the tome or fig; playerWithPossession is 1-based
 	public bool isPossessed;
 	public int playerWithPossession;
@@ -19,7 +30,15 @@ public class MainScript : MonoBehaviour {
 	public int[] currentStreaks;
 	public int[] greatestStreaks;
 
+	private SoundManager sm;
+	private bool isStarted;
+	private float powerUpTimer = POWER_UP_DELAY;
+	private float[] respawnTimers;
+
 	void Start () {
+		Time.timeScale = 1;
+		StaticStorage.isPaused = false;
+
 		int slots = MatchSettings.players.Length;
 		playerKills = new int[slots];
 		playerDeaths = new int[slots];
@@ -29,6 +48,90 @@ public class MainScript : MonoBehaviour {
 		tomeStreakMarkers = new float[slots];
 		currentStreaks = new int[slots];
 		greatestStreaks = new int[slots];
+		respawnTimers = new float[slots];
+
+		//map ambience, as loud as the pause menu sets it: effects volume, quieter on map 1
+		sm = SoundManager.GetSingleton();
+		float ambienceVolume = MatchSettings.mapNumber[0] == 1 ? .05f : 1;
+		sm.PlayClip(SoundLibrary.i.ambience[MatchSettings.mapNumber[0]], true, ambienceVolume * MatchSettings.SFX_VOLUME);
+
+		//players come in from their clouds, but move only after the countdown
+		for (int i = 0; i < slots; i++) {
+			if (MatchSettings.players[i] != null) {
+				SpawnCloudScript.Create(SpawnPointManager.GetRandomSpawnpoint(), mageString(i + 1), i + 1, false);
+			}
+		}
+
+		ORTimer countdownTimer = ORTimer.Execute(gameObject);
+		countdownTimer.count = COUNTDOWN_LENGTH;
+		countdownTimer.onTimerCompleteMessage = "onCountdownComplete";
+		countdownTimer.StartTimer();
+	}
+
+	void Update () {
+		//pause and resume from a joined pad, but not while the controls overlay has the input
+		if (!StaticStorage.isControlsMenu) {
+			foreach (InputDevice player in MatchSettings.players) {
+				if (player != null && player.MenuWasPressed) {
+					setPaused(!StaticStorage.isPaused);
+					break;
+				}
+			}
+		}
+
+		if (!isStarted) {
+			return;
+		}
+
+		//bring dead players back after a short delay
+		for (int i = 0; i < respawnTimers.Length; i++) {
+			if (respawnTimers[i] > 0) {
+				respawnTimers[i] -= Time.deltaTime;
+				if (respawnTimers[i] <= 0) {
+					sm.PlayClip(SoundLibrary.i.respawn, false, 1 * MatchSettings.SFX_VOLUME);
+					SpawnCloudScript.Create(SpawnPointManager.GetRandomSpawnpoint(), mageString(i + 1), i + 1, true);
+				}
+			}
+		}
+
+		//one power-up at a time, a while after the last one went
+		if (System.Array.IndexOf(MatchSettings.powerUps, true) >= 0 && GameObject.FindGameObjectWithTag("Power Up") == null) {
+			powerUpTimer -= Time.deltaTime;
+			if (powerUpTimer <= 0) {
+				powerUpTimer = POWER_UP_DELAY;
+				sm.PlayClip(SoundLibrary.i.powerUpRespawn, false, 1 * MatchSettings.SFX_VOLUME);
+				PowerUpScript.Create();
+			}
+		}
+	}
+
+	private void setPaused(bool paused) {
+		StaticStorage.isPaused = paused;
+		Time.timeScale = paused ? 0 : 1;
+		pauseMenu.SetActive(paused);
+	}
+
+	private string mageString(int playerNum) {
+		return MatchSettings.isMageArray[playerNum - 1] ? "m" : "r";
+	}
+
+	//the countdown shows 3, 2, 1 and go, one a second
+	private void OnTimerTick() {
+		countdown.SendMessage("playAnim");
+	}
+
+	private void onCountdownComplete() {
+		isStarted = true;
+		foreach (PlayerScript player in FindObjectsOfType<PlayerScript>()) {
+			player.SendMessage("activate");
+		}
+		ui.BroadcastMessage("activate");
+
+		if (MatchSettings.isTimeLimit) {
+			ORTimer mainTimer = GameObject.FindGameObjectWithTag("Main Timer").GetComponent<ORTimer>();
+			mainTimer.count = MatchSettings.matchLength;
+			mainTimer.StartTimer();
+		}
 	}
 
 	//sent by PlayerScript when a projectile kills a player
@@ -54,5 +157,7 @@ public class MainScript : MonoBehaviour {
 		foreach (ScoreScript score in FindObjectsOfType<ScoreScript>()) {
 			score.SendMessage("updateScore");
 		}
+
+		respawnTimers[victim] = RESPAWN_DELAY;
 	}
 }

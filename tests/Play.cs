@@ -42,4 +42,48 @@ public static class Play {
 	}
 
 	public static void Sees(string line) { Assert.Contains(line, Screen()); }
+
+	/// <summary>Opens the match as the map menu leaves it, for pads 1 to count (odd slots mages, and
+	/// in teams the mages' side), with no power-ups, and plays it to the countdown's go.</summary>
+	public static void StartMatch(int mode, bool teams, int count, bool timed = false) {
+		OpenMatch(mode, teams, count, timed);
+		Do("wait 4.1");
+	}
+
+	/// <summary>Opens the match scene as the map menu leaves it, before its countdown.</summary>
+	public static void OpenMatch(int mode, bool teams, int count, bool timed = false) {
+		FirstLaunch();
+		MatchSettings.gameMode = mode;
+		MatchSettings.isTeams = teams;
+		MatchSettings.isTimeLimit = timed;
+		MatchSettings.matchLength = 60;
+		MatchSettings.pointLimit = 10;
+		MatchSettings.ctfMatchLength = 0;
+		MatchSettings.friendlyFire = false;
+		MatchSettings.powerUps = new bool[3];
+		MatchSettings.numOfPlayers = count;
+		MatchSettings.players = new InControl.InputDevice[6];
+		MatchSettings.isMageArray = new bool[6];
+		MatchSettings.teams = new int[6];
+		for (int i = 0; i < count; i++) {
+			MatchSettings.players[i] = Host.pads[i + 1];
+			MatchSettings.isMageArray[i] = i % 2 == 0;
+			MatchSettings.teams[i] = i % 2;
+		}
+		MatchSettings.mapNumber = new int[] { 0, 0 };
+		Time.timeScale = 0;
+		Engine.LoadLevel(Engine.LevelIndex("MainScene"));
+	}
+
+	public static PlayerScript Player(int playerNum) {
+		return Array.Find(UnityEngine.Object.FindObjectsOfType<PlayerScript>(), p => p.playerNum == playerNum);
+	}
+
+	/// <summary>Puts a player at a point, facing an angle (0 up, 270 right).</summary>
+	public static PlayerScript Place(int playerNum, float x, float y, float angle) {
+		PlayerScript player = Player(playerNum);
+		player.transform.position = new Vector3(x, y);
+		player.GetComponent<Rigidbody2D>().rotation = angle;
+		return player;
+	}
 }

@@ -188,6 +188,13 @@ namespace UnityEngine {
 		public void SendMessage(string methodName) { Engine.Send(this, methodName, null, false); }
 		public void SendMessage(string methodName, object value) { Engine.Send(this, methodName, value, true); }
 
+		/// <summary>Sends the message to this object and every one below it.</summary>
+		public void BroadcastMessage(string methodName) {
+			foreach (Transform t in transform.Descendants()) {
+				t.gameObject.SendMessage(methodName);
+			}
+		}
+
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Rigidbody2D rigidbody2D { get { return GetComponent<Rigidbody2D>(); } }
 
