@@ -162,7 +162,7 @@ public static class Prefabs {
 			clock.uiFadeScript.enabled = false;
 			Sprite(go, "time slip", true);
 			Circle(go, 4, true);
-			Timer(go, 100000).timerStart = ORTimerStart.Start;
+			go.AddComponent<ORTimer>();
 			Text(Make("Time", go), "", true);
 		});
 	}

@@ -3,8 +3,9 @@ using InControl;
 
 /// <summary>
 /// The match controller on the MainScene camera: it brings the players in, counts down, starts the
-/// clock and the power-ups, brings dead players back and pauses. It keeps the score state, indexed
-/// by player number minus one and, for teams, by MatchSettings.teams (0 mages, 1 rogues).
+/// clock, the power-ups and the tome, brings dead players back, pauses, and ends the match as the
+/// mode's rules say. It keeps the score state, indexed by player number minus one and, for teams, by
+/// MatchSettings.teams (0 mages, 1 rogues).
 /// </summary>
 public class MainScript : MonoBehaviour {
 	private const int COUNTDOWN_LENGTH = 4; //3, 2, 1, go
@@ -31,7 +32,9 @@ public class MainScript : MonoBehaviour {
 	public int[] greatestStreaks;
 
 	private SoundManager sm;
+	private ORTimer mainTimer;
 	private bool isStarted;
+	private bool isOver;
 	private float powerUpTimer = POWER_UP_DELAY;
 	private float[] respawnTimers;
 
@@ -69,6 +72,10 @@ public class MainScript : MonoBehaviour {
 	}
 
 	void Update () {
+		if (isOver) {
+			return;
+		}
+
 		//pause and resume from a joined pad, but not while the controls overlay has the input
 		if (!StaticStorage.isControlsMenu) {
 			foreach (InputDevice player in MatchSettings.players) {
@@ -81,6 +88,34 @@ public class MainScript : MonoBehaviour {
 
 		if (!isStarted) {
 			return;
+		}
+
+		//the holder of the tome or fig scores; holding it for the whole match length makes 1
+		if (isPossessed) {
+			int holder = playerWithPossession - 1;
+			float gain = Time.deltaTime / ((MatchSettings.ctfMatchLength + 1) * 30f);
+			playerTomeScores[holder] += gain;
+			if (MatchSettings.isTeams) {
+				int team = MatchSettings.teams[holder];
+				teamTomeScores[team] += gain;
+				if (teamTomeScores[team] >= 1) {
+					endMatch(team);
+				}
+			} else if (playerTomeScores[holder] >= 1) {
+				endMatch(holder);
+			}
+		}
+
+		//a timed match ends with its clock, and the most kills win
+		if (MatchSettings.gameMode == 0 && MatchSettings.isTimeLimit && !mainTimer.isRunning) {
+			int[] kills = MatchSettings.isTeams ? teamKills : playerKills;
+			int leader = 0;
+			for (int i = 1; i < kills.Length; i++) {
+				if (kills[i] > kills[leader]) {
+					leader = i;
+				}
+			}
+			endMatch(leader);
 		}
 
 		//bring dead players back after a short delay
@@ -128,10 +163,46 @@ public class MainScript : MonoBehaviour {
 		ui.BroadcastMessage("activate");
 
 		if (MatchSettings.isTimeLimit) {
-			ORTimer mainTimer = GameObject.FindGameObjectWithTag("Main Timer").GetComponent<ORTimer>();
+			mainTimer = GameObject.FindGameObjectWithTag("Main Timer").GetComponent<ORTimer>();
 			mainTimer.count = MatchSettings.matchLength;
 			mainTimer.StartTimer();
+
+			//the clock slip ticks along with it
+			ORTimer clockTimer = FindObjectsOfType<TimeUIScript>()[0].GetComponent<ORTimer>();
+			clockTimer.count = MatchSettings.matchLength;
+			clockTimer.StartTimer();
 		}
+
+		if (MatchSettings.gameMode == MatchSettings.GAMEMODE_ARTIFACTS || MatchSettings.gameMode == MatchSettings.GAMEMODE_BESTOF) {
+			TomeScript.Create();
+		}
+	}
+
+	/// <summary>
+	/// winner is the team in team games, else the player's index. The scores go to StaticStorage for
+	/// the score screen.
+	/// </summary>
+	private void endMatch(int winner) {
+		isOver = true;
+		StaticStorage.playerKills = playerKills;
+		StaticStorage.playerDeaths = playerDeaths;
+		StaticStorage.teamKills = teamKills;
+		StaticStorage.playerTomeScores = playerTomeScores;
+		StaticStorage.teamTomeScores = teamTomeScores;
+		StaticStorage.streaks = greatestStreaks;
+		StaticStorage.winner = winner;
+
+		sm.StopGameMusic();
+		sm.StopClip(SoundLibrary.i.ambience[MatchSettings.mapNumber[0]]);
+		if (MatchSettings.isTeams) {
+			sm.PlayClip(SoundLibrary.i.teamWin[winner], false, 1 * MatchSettings.SFX_VOLUME);
+		} else {
+			sm.PlayClip(SoundLibrary.i.playerWin[winner], false, 1 * MatchSettings.SFX_VOLUME);
+		}
+
+		//freeze the arena while the score screen fades in
+		Time.timeScale = 0;
+		AutoFade.LoadLevel("Score Screen", 1f, 0.5f, Color.black);
 	}
 
 	//sent by PlayerScript when a projectile kills a player
@@ -158,6 +229,29 @@ public class MainScript : MonoBehaviour {
 			score.SendMessage("updateScore");
 		}
 
-		respawnTimers[victim] = RESPAWN_DELAY;
+		if (MatchSettings.gameMode == 0 && !MatchSettings.isTimeLimit) {
+			if (MatchSettings.isTeams && teamKills[MatchSettings.teams[killer]] >= MatchSettings.pointLimit) {
+				endMatch(MatchSettings.teams[killer]);
+			} else if (!MatchSettings.isTeams && playerKills[killer] >= MatchSettings.pointLimit) {
+				endMatch(killer);
+			}
+		}
+
+		//in Survivor a player out of lives stays out, and the last one standing wins
+		if (MatchSettings.gameMode == 2 && playerDeaths[victim] >= MatchSettings.pointLimit) {
+			int standing = 0;
+			int lastStanding = 0;
+			for (int i = 0; i < playerDeaths.Length; i++) {
+				if (MatchSettings.players[i] != null && playerDeaths[i] < MatchSettings.pointLimit) {
+					standing++;
+					lastStanding = i;
+				}
+			}
+			if (standing <= 1) {
+				endMatch(lastStanding);
+			}
+		} else {
+			respawnTimers[victim] = RESPAWN_DELAY;
+		}
 	}
 }

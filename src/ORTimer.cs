@@ -6,25 +6,12 @@ using UnityEngine;
 /// </summary>
 public class ORTimer : MonoBehaviour {
 	public float count = 1;
-	public ORTimerStart timerStart = ORTimerStart.DontStart;
 	public string onTimerCompleteMessage = "OnTimerComplete";
 
 	/// <summary>Whole seconds counted since the last reset.</summary>
 	public int currentCount;
 	public bool isRunning;
 	private float elapsed;
-
-	void Awake() {
-		if (timerStart == ORTimerStart.Awake) {
-			StartTimer();
-		}
-	}
-
-	void Start() {
-		if (timerStart == ORTimerStart.Start) {
-			StartTimer();
-		}
-	}
 
 	void Update() {
 		if (!isRunning) {

@@ -86,4 +86,12 @@ public static class Play {
 		player.GetComponent<Rigidbody2D>().rotation = angle;
 		return player;
 	}
+
+	/// <summary>The killer shoots the victim from close by; both must be up and the victim not
+	/// invulnerable.</summary>
+	public static void Kill(int killer, int victim) {
+		Place(killer, 0, -18, 270);
+		Place(victim, 15, -19.6f, 0);
+		Do(killer + " RB\nwait 0.4");
+	}
 }

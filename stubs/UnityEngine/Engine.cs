@@ -150,7 +150,7 @@ namespace UnityEngine {
 			for (int pass = 0; pass < 10; pass++) {
 				bool any = false;
 				foreach (Behaviour b in Running()) {
-					if (!b.started) {
+					if (!b.started && !Doomed(b)) {
 						b.started = true;
 						any = true;
 						Invoke(b, "Start", null, false);
@@ -160,6 +160,20 @@ namespace UnityEngine {
 					return;
 				}
 			}
+		}
+
+		/// <summary>True once Destroy was called on the behaviour or on its object or a parent; such a
+		/// behaviour is not started.</summary>
+		private static bool Doomed(Behaviour b) {
+			if (doomed.Contains(b)) {
+				return true;
+			}
+			for (Transform t = b.transform; t != null; t = t.parent) {
+				if (doomed.Contains(t.gameObject)) {
+					return true;
+				}
+			}
+			return false;
 		}
 
 		private static void CallAll(string method) {
