@@ -111,7 +111,7 @@ public static class Host {
 		Camera camera = Camera.main;
 		Vector3 centre = camera == null ? new Vector3(0, 0) : camera.transform.position;
 		float halfHeight = camera == null ? 30 : camera.orthographicSize;
-		float halfWidth = halfHeight * Screen.width / Screen.height;
+		float halfWidth = camera == null ? 30 * Screen.width / Screen.height : camera.halfWidth;
 		foreach (GameObject go in Engine.Objects()) {
 			Vector3 at = go.transform.position;
 			if (!go.activeInHierarchy || Math.Abs(at.x - centre.x) > halfWidth || Math.Abs(at.y - centre.y) > halfHeight) {
@@ -132,6 +132,10 @@ public static class Host {
 				screen.Append("  " + Path(go.transform) + " " + ((Vector2)at) + " " + look);
 				screen.Append(alpha < 0.995f ? string.Format(CultureInfo.InvariantCulture, " alpha {0:0.00}\n", alpha) : "\n");
 			}
+		}
+		AutoFade[] fades = UnityEngine.Object.FindObjectsOfType<AutoFade>();
+		if (fades.Length > 0) {
+			screen.Append(string.Format(CultureInfo.InvariantCulture, "  fade alpha {0:0.00}\n", fades[0].alpha));
 		}
 		foreach (string sound in Engine.heard) {
 			screen.Append("  sound " + sound + "\n");

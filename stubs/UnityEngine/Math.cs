@@ -120,9 +120,7 @@ namespace UnityEngine {
 	}
 
 	public static class Random {
-		private static System.Random generator = new System.Random();
-
-		public static int seed { set { generator = new System.Random(value); } }
+		private static readonly System.Random generator = new System.Random();
 
 		/// <summary>The upper bound is excluded.</summary>
 		public static int Range(int min, int max) { return max <= min ? min : generator.Next(min, max); }

@@ -1,7 +1,6 @@
 // Small working replacement for 2D Toolkit (not its code): sprites, clipped sprites and text
 // meshes over blank placeholder art, and an animator that plays clips over time.
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 public class tk2dSpriteCollectionData : UnityEngine.Object { }
@@ -40,30 +39,15 @@ public class tk2dTextMesh : MonoBehaviour {
 	public Color color = Color.white;
 }
 
+/// <summary>Blank placeholder art: every clip plays a few frames once, with one event in the middle.</summary>
 public class tk2dSpriteAnimationClip {
-	public enum WrapMode { Loop, Once }
-
 	public string name;
 	public float fps = 10;
 	public int frames = 5;
-	public WrapMode wrapMode = WrapMode.Once;
-
-	/// <summary>The frame that raises AnimationEventTriggered, or -1 for none.</summary>
 	public int eventFrame = 2;
 }
 
-/// <summary>A library of clips. A clip it lacks plays a few frames once, with one event in the middle.</summary>
-public class tk2dSpriteAnimation : UnityEngine.Object {
-	public readonly List<tk2dSpriteAnimationClip> clips = new List<tk2dSpriteAnimationClip>();
-
-	public tk2dSpriteAnimationClip GetClipByName(string name) {
-		tk2dSpriteAnimationClip clip = clips.Find(c => c.name == name);
-		return clip ?? new tk2dSpriteAnimationClip { name = name };
-	}
-}
-
 public class tk2dSpriteAnimator : MonoBehaviour {
-	public tk2dSpriteAnimation Library;
 	public Action<tk2dSpriteAnimator, tk2dSpriteAnimationClip> AnimationCompleted;
 	public Action<tk2dSpriteAnimator, tk2dSpriteAnimationClip, int> AnimationEventTriggered;
 	public float ClipFps;
@@ -73,10 +57,9 @@ public class tk2dSpriteAnimator : MonoBehaviour {
 	private bool playing;
 
 	public tk2dSpriteAnimationClip CurrentClip { get { return current; } }
-	public bool Playing { get { return playing; } }
 
 	public tk2dSpriteAnimationClip GetClipByName(string name) {
-		return (Library ?? new tk2dSpriteAnimation()).GetClipByName(name);
+		return new tk2dSpriteAnimationClip { name = name };
 	}
 
 	/// <summary>Starts a clip from its first frame, unless it is the one already playing.</summary>
@@ -114,17 +97,12 @@ public class tk2dSpriteAnimator : MonoBehaviour {
 		while (playing && clip == current && frame + 1 <= clipTime) {
 			frame++;
 			if (frame >= clip.frames) {
-				if (clip.wrapMode == tk2dSpriteAnimationClip.WrapMode.Loop) {
-					frame = 0;
-					clipTime -= clip.frames;
-				} else {
-					frame = clip.frames - 1;
-					playing = false;
-					if (AnimationCompleted != null) {
-						AnimationCompleted(this, clip);
-					}
-					return;
+				frame = clip.frames - 1;
+				playing = false;
+				if (AnimationCompleted != null) {
+					AnimationCompleted(this, clip);
 				}
+				return;
 			}
 			if (frame == clip.eventFrame && AnimationEventTriggered != null) {
 				AnimationEventTriggered(this, clip, frame);
