@@ -4,7 +4,6 @@ using UnityEngine;
 
 public class AutoFade : MonoBehaviour {
 	private static AutoFade instance;
-	public Color color;
 	private string level;
 	private float fadeOutTime, fadeInTime, elapsed;
 	private bool loaded;
@@ -22,7 +21,6 @@ public class AutoFade : MonoBehaviour {
 		instance.level = level;
 		instance.fadeOutTime = fadeOutTime;
 		instance.fadeInTime = fadeInTime;
-		instance.color = color;
 	}
 
 	void Update() {
