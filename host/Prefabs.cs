@@ -1,5 +1,5 @@
-// Stands in for Unity's editor content: the prefabs that the scripts load by path, laid out as
-// shared/SCENES.md reads them off the scripts. Art and sound are blank placeholders.
+// Stands in for Unity's editor content: the prefabs that the scripts load by path, each with the
+// parts and fields its scripts read, and the sound library. Art and sound are blank placeholders.
 using System.Reflection;
 using UnityEngine;
 

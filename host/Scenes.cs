@@ -1,5 +1,6 @@
-// Stands in for Unity's editor content: the five levels of the build, laid out as
-// shared/SCENES.md reads them off the scripts. Art and sound are blank placeholders.
+// Stands in for Unity's editor content: the five levels of the build (Splash, MainMenu, MapSelection,
+// MainScene, Score Screen), each with the objects, tags and wiring its scripts look up. Art and
+// sound are blank placeholders.
 using UnityEngine;
 using static Prefabs;
 

@@ -44,8 +44,6 @@ namespace InControl {
 		public float Y { get; private set; }
 		public readonly InputControl Left = new InputControl();
 		public readonly InputControl Right = new InputControl();
-		public readonly InputControl Up = new InputControl();
-		public readonly InputControl Down = new InputControl();
 
 		public Vector2 Vector { get { return new Vector2(X, Y); } }
 
@@ -54,8 +52,6 @@ namespace InControl {
 			Y = y;
 			Left.Follow(x < 0 ? -x : 0);
 			Right.Follow(x > 0 ? x : 0);
-			Up.Follow(y > 0 ? y : 0);
-			Down.Follow(y < 0 ? -y : 0);
 		}
 	}
 

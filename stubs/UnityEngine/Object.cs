@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using System.Reflection;
 
 namespace UnityEngine {
-	public enum HideFlags { None = 0, HideInHierarchy = 1 }
+	public enum HideFlags { HideInHierarchy = 1 }
 
 	/// <summary>Marks a private field that Instantiate copies like a public one.</summary>
 	[AttributeUsage(AttributeTargets.Field)]
@@ -36,9 +36,6 @@ namespace UnityEngine {
 
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
 
-		public static implicit operator bool(Object o) { return o != null; }
-
-		public override string ToString() { return name; }
 
 		/// <summary>Copies a game object (or a component's object) with its children; references
 		/// inside the copy point at the copy, as in Unity.</summary>
@@ -101,8 +98,6 @@ namespace UnityEngine {
 		internal bool keep;
 		private readonly Transform ownTransform;
 
-		public GameObject() : this("New Game Object") { }
-
 		public GameObject(string name) {
 			this.name = name;
 			ownTransform = new Transform();
@@ -112,7 +107,6 @@ namespace UnityEngine {
 		}
 
 		public Transform transform { get { return ownTransform; } }
-		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return active; } }
 
 		public bool activeInHierarchy {
@@ -217,7 +211,6 @@ namespace UnityEngine {
 		public bool CompareTag(string tag) { return gameObject.tag == tag; }
 
 		public T GetComponent<T>() where T : class { return gameObject.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
 
 		public T GetComponentInParent<T>() where T : class {
 			for (Transform t = transform; t != null; t = t.parent) {

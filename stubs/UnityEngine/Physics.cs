@@ -50,11 +50,9 @@ namespace UnityEngine {
 		private static readonly HashSet<long> ignored = new HashSet<long>();
 		private static HashSet<KeyValuePair<Collider2D, Collider2D>> touching = new HashSet<KeyValuePair<Collider2D, Collider2D>>();
 
-		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true) {
-			if (ignore) {
-				ignored.Add(Key(layer1, layer2));
-				ignored.Add(Key(layer2, layer1));
-			}
+		public static void IgnoreLayerCollision(int layer1, int layer2) {
+			ignored.Add(Key(layer1, layer2));
+			ignored.Add(Key(layer2, layer1));
 		}
 
 		private static long Key(int a, int b) { return ((long)a << 32) | (uint)b; }
