@@ -105,7 +105,7 @@ public static class Host {
 	private static float Number(string word) { return float.Parse(word, CultureInfo.InvariantCulture); }
 
 	/// <summary>The level, each visible thing (active, not fully transparent, in the camera's
-	/// view), then the sounds played since the last show.</summary>
+	/// view), the sounds played since the last show, then the looping sounds still playing.</summary>
 	public static string Show() {
 		StringBuilder screen = new StringBuilder("level " + Engine.LevelName(Application.loadedLevel) + "\n");
 		Camera camera = Camera.main;
@@ -141,6 +141,11 @@ public static class Host {
 			screen.Append("  sound " + sound + "\n");
 		}
 		Engine.heard.Clear();
+		foreach (AudioSource source in UnityEngine.Object.FindObjectsOfType<AudioSource>()) {
+			if (source.loop && source.isPlaying) {
+				screen.Append("  playing " + source.clip.name + " volume " + source.volume.ToString("0.00", CultureInfo.InvariantCulture) + "\n");
+			}
+		}
 		return screen.ToString();
 	}
 

@@ -53,10 +53,11 @@ public class MainScript : MonoBehaviour {
 		greatestStreaks = new int[slots];
 		respawnTimers = new float[slots];
 
-		//map ambience, as loud as the pause menu sets it: effects volume, quieter on map 1
+		//map ambience, as loud as the pause menu sets it: effects volume, quieter on map 1; not on
+		//the countdown's channel 0 or the music's channel 15, which are stopped for their own clips
 		sm = SoundManager.GetSingleton();
 		float ambienceVolume = MatchSettings.mapNumber[0] == 1 ? .05f : 1;
-		sm.PlayClip(SoundLibrary.i.ambience[MatchSettings.mapNumber[0]], true, ambienceVolume * MatchSettings.SFX_VOLUME);
+		sm.PlayClip(SoundLibrary.i.ambience[MatchSettings.mapNumber[0]], ~(1 | 1 << 15), true, ambienceVolume * MatchSettings.SFX_VOLUME);
 
 		//players come in from their clouds, but move only after the countdown
 		for (int i = 0; i < slots; i++) {
@@ -144,6 +145,11 @@ public class MainScript : MonoBehaviour {
 		StaticStorage.isPaused = paused;
 		Time.timeScale = paused ? 0 : 1;
 		pauseMenu.SetActive(paused);
+
+		//the pause menu silences the music when its cursor leaves the music row
+		if (!paused) {
+			sm.SetVolume(15, 1 * MatchSettings.MUSIC_VOLUME * MatchSettings.MASTER_VOLUME);
+		}
 	}
 
 	private string mageString(int playerNum) {
@@ -207,6 +213,10 @@ public class MainScript : MonoBehaviour {
 
 	//sent by PlayerScript when a projectile kills a player
 	private void registerPlayerDeath(DeathPackage deathPackage) {
+		if (isOver) {
+			return;
+		}
+
 		int killer = deathPackage.PlayerWhoKilled - 1;
 		int victim = deathPackage.PlayerWhoDied - 1;
 

@@ -239,6 +239,10 @@ public class TeamJoinScript : MonoBehaviour {
 				sm.PlayClip(SoundLibrary.i.joinVoice[i], false, 1f * MatchSettings.SFX_VOLUME);
 				MatchSettings.players[i] = inputDevice;
 				connect(i);
+				// A new player has no side yet, so a start already offered is withdrawn.
+				if (startMode && !isReadyToStart()) {
+					disableStartMode();
+				}
 				break;
 			}
 		}

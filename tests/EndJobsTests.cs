@@ -1,4 +1,5 @@
 using System;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 using static Play;
@@ -44,8 +45,9 @@ public class EndJobsTests {
 	}
 
 	[Fact]
-	public void TheFigGrowsSpeedsAndArmsItsHolderComesBackAfterHisDeathAndAFullBarEnds() {
-		StartMatch(3, true, 2);
+	public void TheFigGrowsSpeedsAndArmsItsHolderOnlyHisFightsKillItComesBackAfterHisDeathAndAFullBarEnds() {
+		StartMatch(3, false, 3);
+		Place(3, 40, 20, 0);
 		Do("wait 0.1");
 		Assert.Contains("Tome(Clone)/Roots", Screen());
 		Do("wait 0.5");
@@ -55,6 +57,12 @@ public class EndJobsTests {
 		Do("wait 0.1");
 		Assert.Contains("sound getFig1", Screen());
 		Assert.True(holder.GetComponent<JoesTrailRenderer>().enabled);
+		Place(2, -40, 20, 0);
+		Kill(3, 1);
+		Assert.True(Player(1).enabled);
+		Assert.Equal(0, Match().playerDeaths[0]);
+		Assert.Contains("sprite \"destroy\"", Screen());
+		Place(3, 40, 20, 0);
 		Kill(2, 1);
 		Assert.Equal(1, holder.ammoAmount);
 
@@ -73,9 +81,9 @@ public class EndJobsTests {
 		Do("wait 3");
 		Assert.Contains("sound spawnFig", Screen());
 		Assert.NotNull(Tome());
-		Assert.InRange(Match().teamTomeScores[1], 0.2f, 0.3f);
+		Assert.InRange(Match().playerTomeScores[1], 0.2f, 0.3f);
 
-		Match().teamTomeScores[0] = 0.999f;
+		Match().playerTomeScores[0] = 0.999f;
 		fig = Tome().transform.position;
 		Place(1, fig.x, fig.y, 0);
 		Do("wait 1.5");
@@ -127,24 +135,30 @@ public class EndJobsTests {
 
 	[Fact]
 	public void ATeamReachingThePointLimitWinsAndTheScoreScreenShowsTheTilesAndGoesBack() {
-		OpenMatch(0, true, 2);
+		OpenMatch(0, true, 4);
 		MatchSettings.pointLimit = 2;
 		Do("wait 4.1");
+		Place(3, -40, 20, 0);
+		Place(4, 40, 20, 0);
 		Kill(1, 2);
 		Do("wait 3.5");
+		//one shot kills both rogues at once: the second kill comes after the end and counts for nothing
+		Place(4, 15, -20.2f, 0);
 		Kill(1, 2);
 		Do("wait 1.6");
 
 		string screen = Screen();
 		Assert.StartsWith("level Score Screen", screen);
 		Assert.Contains("Tiles/Tile 1/Kills (-40.0, 5.0) text \"2\"", screen);
-		Assert.Contains("Tiles/Tile 2/Deaths (-24.0, 0.0) text \"2\"", screen);
+		Assert.Contains("Tiles/Tile 2/Deaths (-24.0, 0.0) text \"1\"", screen);
 		Assert.Contains("Tiles/Tile 1/Streak (-40.0, -5.0) text \"2\"", screen);
 		Assert.Contains("Tiles/Tile 1/MVP", screen);
 		Assert.Contains("Tiles/Tile 1/Winner", screen);
 		Assert.DoesNotContain("Tile 2/Winner", screen);
-		Assert.DoesNotContain("Tile 3", screen);
+		Assert.Contains("Tiles/Tile 4/Deaths (8.0, 0.0) text \"1\"", screen);
+		Assert.DoesNotContain("Tile 5", screen);
 		Assert.Contains("sound endGameMusic", screen);
+		Assert.Single(Regex.Matches(screen, "sound teamWin"));
 
 		Do("1 A\nwait 1.2");
 		Assert.StartsWith("level MainMenu", Screen());

@@ -25,6 +25,7 @@ public class MatchJobsTests {
 		screen = Screen();
 		Assert.Contains("sound go", screen);
 		Assert.Contains("sound gameMusic", screen);
+		Assert.Contains("playing ambience0", screen);
 		Assert.Contains("UI/Player Bar(Clone)/Score(Clone) (-16.0, -23.0) text \"0\"", screen);
 		Assert.DoesNotContain("Time Slip", screen);
 		Assert.True(Player(1).transform.position.x > before.x);
@@ -144,7 +145,8 @@ public class MatchJobsTests {
 		Place(3, 15, -19.6f, 0);
 
 		Do("1 RB\nwait 0.5");
-		Assert.NotNull(Player(3));
+		Assert.True(Player(3).enabled);
+		Assert.Equal(0, Camera.main.GetComponent<MainScript>().playerDeaths[2]);
 		Assert.Contains("sprite \"team hit\"", Screen());
 
 		MatchSettings.friendlyFire = true;
@@ -288,7 +290,9 @@ public class MatchJobsTests {
 
 		Do("1 Start\nwait 0.1");
 		Assert.False(StaticStorage.isPaused);
-		Assert.DoesNotContain("Pause Menu", Screen());
+		string screen = Screen();
+		Assert.DoesNotContain("Pause Menu", screen);
+		Assert.Matches("playing gameMusic\\d volume 0.20", screen);
 		Assert.NotEqual(shot, Shots()[0].transform.position);
 
 		Do("1 Start\n1 Down\nwait 0.1\n1 A\nwait 0.6");

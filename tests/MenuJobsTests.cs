@@ -1,4 +1,3 @@
-using System.IO;
 using UnityEngine;
 using Xunit;
 using static Play;
@@ -18,7 +17,8 @@ public class MenuJobsTests {
 	[Fact]
 	public void TheFirstLaunchWritesTheDefaultsAndALaterOneRestoresWhatWasSaved() {
 		FirstLaunch();
-		Assert.Contains("MASTER_VOLUME\t0.4", File.ReadAllText(PlayerPrefs.path));
+		Sees("sound themeMusic volume 0.16");
+		Assert.Equal(0.3f, MatchSettings.SFX_VOLUME, 3);
 		Do("1 Down\nwait 0.1\n1 A\nwait 0.5\n1 Right\nwait 0.1\n1 B\nwait 0.5");
 
 		MatchSettings.MASTER_VOLUME = 0;
@@ -138,9 +138,15 @@ public class MenuJobsTests {
 
 		Do("2 Right\nwait 0.5\n2 Right\nwait 0.5");
 		Sees("Team Join/Orb 2 (16.0, 10.5) sprite \"p2 r projectile\"");
-		Do("2 Start\nwait 0.6");
+		Sees("Team Join/Press Start");
+
+		Do("3 A\nwait 0.1");
+		Assert.DoesNotContain("Press Start", Screen());
+		Do("3 Start\nwait 0.6");
+		Assert.StartsWith("level MainMenu", Screen());
+		Do("3 Left\nwait 0.5\n2 Start\nwait 0.6");
 		Assert.StartsWith("level MapSelection", Screen());
-		Assert.Equal(new[] { 0, 1 }, MatchSettings.teams[0..2]);
+		Assert.Equal(new[] { 0, 1, 0 }, MatchSettings.teams[0..3]);
 	}
 
 	[Fact]

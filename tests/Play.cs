@@ -71,6 +71,9 @@ public static class Play {
 			MatchSettings.teams[i] = i % 2;
 		}
 		MatchSettings.mapNumber = new int[] { 0, 0 };
+		for (int i = 0; i < 64; i++) {
+			SoundManager.GetSingleton().StopChannel(i);
+		}
 		Time.timeScale = 0;
 		Engine.LoadLevel(Engine.LevelIndex("MainScene"));
 	}

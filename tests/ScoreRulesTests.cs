@@ -11,10 +11,12 @@ public class ScoreRulesTests {
 
 	/// <summary>Opens the match scene as the map menu leaves it, with no pads joined, and finds
 	/// player 1's score label.</summary>
-	private static void LoadMatch(bool teams, int mode) {
+	private static void LoadMatch(bool teams, int mode, int pointLimit = 10) {
 		Play.FirstLaunch();
 		MatchSettings.players = new InputDevice[6];
 		MatchSettings.numOfPlayers = 2;
+		MatchSettings.pointLimit = pointLimit;
+		MatchSettings.isTimeLimit = false;
 		MatchSettings.isTeams = teams;
 		MatchSettings.teams = new int[] { 0, 0, 1, 1, 0, 1 };
 		MatchSettings.gameMode = mode;
@@ -80,8 +82,7 @@ public class ScoreRulesTests {
 
 	[Fact]
 	public void SurvivorLabelsCountTheLivesLeft() {
-		MatchSettings.pointLimit = 3;
-		LoadMatch(false, 2);
+		LoadMatch(false, 2, 3);
 		Assert.Equal("3", label.text);
 
 		Kill(2, 1);
