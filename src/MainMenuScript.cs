@@ -741,12 +741,11 @@ public class MainMenuScript : MonoBehaviour
 													case 0:		// Point Limit
 																MatchSettings.isTimeLimit = false;
 															
-                                                                // Switching the victory type also steps the limit
-                                                                // button one place in the same direction as the
-                                                                // press. The new limit index is not saved to
-                                                                // PlayerPrefs here; it is saved only when the limit
+                                                                // Switching the victory type shows the limit saved
+                                                                // for the new type; it is saved only when the limit
                                                                 // row itself is changed.
-                                                                buttonOption = updateStandardSetting(1, ref pointLimit);
+                                                                buttonOption = PlayerPrefs.GetInt("0_POINT_LIMIT");
+                                                                classicButtons[1].GetComponent<tk2dSprite>().SetSprite(pointLimit[buttonOption]);
 												                // Set to the new option
 													            switch(buttonOption)
 													            {
@@ -771,7 +770,8 @@ public class MainMenuScript : MonoBehaviour
 													case 1:		// Time Limit
 																MatchSettings.isTimeLimit = true;
 															
-															    buttonOption = updateStandardSetting(1, ref timeLimit);
+															    buttonOption = PlayerPrefs.GetInt("0_TIME_LIMIT");
+															    classicButtons[1].GetComponent<tk2dSprite>().SetSprite(timeLimit[buttonOption]);
 												                // Set to the new option
 													            switch(buttonOption)
 													            {

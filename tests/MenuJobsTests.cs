@@ -89,6 +89,15 @@ public class MenuJobsTests {
 
 		Do("1 B\nwait 0.5\n1 B\nwait 0.5\n1 A\nwait 0.5");
 		Sees("Selector Two (-41.9, 5.0)");
+
+		// Classic: switching the victory type brings back the limit saved for that type.
+		FirstLaunch();
+		Do("1 A\nwait 0.5\n1 A\nwait 0.5\n1 Down\nwait 0.5\n1 Right\nwait 0.5\n1 Down\nwait 0.5\n1 Right\nwait 0.5\n1 Up\nwait 0.5\n1 Left\nwait 0.5");
+		Sees("sprite \"pointLimit2\"");
+		Assert.Equal(10, MatchSettings.pointLimit);
+		Do("1 Right\nwait 0.5");
+		Sees("sprite \"timeLimit2\"");
+		Assert.Equal(90, MatchSettings.matchLength);
 	}
 
 	/// <summary>From the main menu to the join screen of the classic mode, FFA or teams as saved.</summary>
