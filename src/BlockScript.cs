@@ -101,14 +101,15 @@ public class BlockScript : MonoBehaviour {
 	void tweenBlockFinishTrue(tk2dSpriteAnimator anim, tk2dSpriteAnimationClip clip) {
 		animator.Play(isMage + " idle");
 		inProgress = false;
+		// The deflect window starts only once the raise animation has finished, and a queued
+		// deactivate closes it again.
+		timer.StartTimer();
 		if (awaitingDeactivate) {
 			deactivate();
 		}
 		awaitingActivate = false;
 		awaitingDeactivate = false;
 		animator.AnimationCompleted = null;
-		// The deflect window starts only once the raise animation has finished.
-		timer.StartTimer();
 	}
 
 	void tweenBlockFinishFalse() {
@@ -127,7 +128,11 @@ public class BlockScript : MonoBehaviour {
 			ProjectileScript pScript = coll.transform.GetComponent<ProjectileScript>();
 			if (pScript.playerNum != playerNum) { // Shield is blocking the projectile
 
-					animator.AnimationCompleted = onDeflectAnimComplete;
+					// A hit during the raise keeps the raise's completion, which opens the deflect
+					// window and carries out a queued request once the deflect clip ends.
+					if (animator.AnimationCompleted != tweenBlockFinishTrue) {
+						animator.AnimationCompleted = onDeflectAnimComplete;
+					}
 					animator.Play(isMage + " deflect");
 
 				// Every block costs 0.2 ammo, so a full bar of 1 takes five blocks.

@@ -196,6 +196,10 @@ public class MatchJobsTests {
 		Assert.Empty(Shots());
 		Assert.InRange(blocker.ammoAmount, 0.8f, 0.85f);
 
+		// A shot landing while the shield rises, let go during the rise: it goes down after the deflect clip.
+		Do("2 release LT\nwait 0.5\n1 RB\nwait 0.1\n2 hold LT\nwait 0.1\n2 release LT\nwait 1");
+		Assert.DoesNotContain("Player(Clone)/Block", Screen());
+
 		Do("2 release LT\nwait 0.5\n2 hold LT\nwait 0.45\n1 RB\nwait 0.4");
 		Assert.Contains("sound deflectMage", Screen());
 		Assert.False(Player(1).enabled);
