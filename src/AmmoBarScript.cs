@@ -33,7 +33,8 @@ public class AmmoBarScript : MonoBehaviour {
 			activate();
 		}
 		else if (isDeactivating) {
-			// Calling activate sets off a fade-in while the fade-out tween is still running.
+			// The fade-out tween is stopped, so only the fade-in sets the colour.
+			iTween.Stop(gameObject);
 			isDeactivating = false;
 			activate();
 		}

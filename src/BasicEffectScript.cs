@@ -8,9 +8,10 @@ public class BasicEffectScript : MonoBehaviour {
 	public static Object prefab = Resources.Load("prefabs/Basic Effect");
 
 	void onEffectCompleted(tk2dSpriteAnimator anim, tk2dSpriteAnimationClip clip) {
-		// Gives back the sorting order that Create took for a body decay effect. It also runs for
-		// effects that did not take one.
-		StaticStorage.bodySortingLayer++;
+		// Gives back the sorting order that Create took for a body decay effect.
+		if (clip.name.EndsWith("decay b") || clip.name.EndsWith("decay f")) {
+			StaticStorage.bodySortingLayer++;
+		}
 		tk2dSpriteAnimator tempAnim = GetComponent<tk2dSpriteAnimator>();
 		tempAnim.AnimationCompleted = null;
 		Destroy(gameObject);

@@ -619,6 +619,8 @@ public class PlayerScript : MonoBehaviour {
 								gotHitSound = SoundLibrary.i.hitByRogue [Random.Range (0, SoundLibrary.i.hitByRogue.Length)];
 							}
 							die(projScript.playerNum, other.GetComponent<Rigidbody2D>().velocity);
+							GameObject enemyHit = BasicEffectScript.Create(transform.position, "enemy hit");
+							enemyHit.transform.rotation = Quaternion.Euler(0, 0, getAngleFromVector(other.GetComponent<Rigidbody2D>().velocity) - 180);
 						}
 					} else {
 						if (mage) {
@@ -627,9 +629,9 @@ public class PlayerScript : MonoBehaviour {
 							gotHitSound = SoundLibrary.i.hitByRogue[Random.Range(0, SoundLibrary.i.hitByRogue.Length)];
 						}
 						die(projScript.playerNum, other.GetComponent<Rigidbody2D>().velocity);
+						GameObject enemyHit = BasicEffectScript.Create(transform.position, "enemy hit");
+						enemyHit.transform.rotation = Quaternion.Euler(0, 0, getAngleFromVector(other.GetComponent<Rigidbody2D>().velocity) - 180);
 					}
-					GameObject enemyHit = BasicEffectScript.Create(transform.position, "enemy hit");
-					enemyHit.transform.rotation = Quaternion.Euler(0, 0, getAngleFromVector(other.GetComponent<Rigidbody2D>().velocity) - 180);
 				}
 			} else {
 				sm.PlayClip (SoundLibrary.i.invincibilityImpact[Random.Range(0, SoundLibrary.i.invincibilityImpact.Length)], false, 1.4f * MatchSettings.SFX_VOLUME);

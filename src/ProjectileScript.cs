@@ -69,6 +69,10 @@ public class ProjectileScript : MonoBehaviour {
     private void OnCollisionEnter2D(Collision2D coll) {
         string tag = coll.transform.tag;
         if(tag == "Projectile") {
+            // The other shot hears of the same crash; the first to hear it disables the other.
+            if(!enabled) {
+                return;
+            }
             string otherMage = coll.transform.GetComponent<ProjectileScript>().isMage;
 
             //PROJECTILE ON PROJECTILE CRASHES
@@ -80,8 +84,8 @@ public class ProjectileScript : MonoBehaviour {
 
             BasicEffectScript.Create(transform.position, "explosion");
 
-            // Both shots are destroyed here; the other shot's own callback may also run and play a
-            // second sound.
+            // Both shots are destroyed here, so the sound and the explosion come once a crash.
+            coll.transform.GetComponent<ProjectileScript>().enabled = false;
             Destroy(coll.gameObject);
             Destroy(this.gameObject);
         } else if(tag == "Collision") {
